@@ -1,0 +1,9 @@
+using System.Windows.Forms;
+
+namespace Library
+{
+	public class CtrlStringTable : Control
+	{
+		public StringTable Table;
+	}
+}

@@ -1,0 +1,267 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using Library;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+	public class AcquireTests
+	{
+		private static string Dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(),"LibFormAcquireTests")).FullName;
+		private string Out = Path.Combine(Dir,"out.bmp");
+		private string Image = Path.Combine(Dir,"in.png");
+		private string Text = Path.Combine(Dir,"in.txt");
+		private List<string> Messages = new List<string>();
+
+		public AcquireTests()
+		{
+			// 300x100: red on the left third, blue on the rest.
+			Bitmap b = new Bitmap(300,100);
+			Graphics g = Graphics.FromImage(b);
+			g.Clear(Color.Blue);
+			g.FillRectangle(Brushes.Red,0,0,100,100);
+			g.Dispose();
+			b.Save(Image,ImageFormat.Png);
+			File.WriteAllText(Text,"no image");
+			File.Delete(Out);
+			Environment.SetEnvironmentVariable("TWAIN_IMAGE",null);
+			Environment.SetEnvironmentVariable("VIDEO_IMAGE",null);
+		}
+
+	//==========================================================================
+	// Driver: a timer acts on each modal dialog in turn, as a user would.
+
+	private bool Acquire(FormAcquire a, Form owner, params Func<Form,bool>[] steps)
+	{
+		int i = 0;
+		Timer t = new Timer();
+		t.Interval = 100;
+		t.Tick += delegate
+		{
+			foreach (Form f in new List<Form>(Application.OpenForms.Cast<Form>()))
+			{
+				if (i < steps.Length && f.Visible && steps[i](f))
+				{
+					i++;
+					break;
+				}
+			}
+		};
+		t.Start();
+		bool r = a.Acquire(owner);
+		t.Dispose();
+		Assert.Equal(steps.Length,i);
+		return r;
+	}
+
+	private static Func<Form,bool> On<T>(Action<T> act) where T : Form
+	{
+		return f => { if (f is T) { act((T)f); } return f is T; };
+	}
+
+	private static void Press(Control f, string name)
+	{
+		((Button)f.Controls.Find(name,true)[0]).PerformClick();
+	}
+
+	private static Func<Form,bool> Source(int s)
+	{
+		return On<FormAcquireSource>(f => { f.Source = s; Press(f,"PushOK"); });
+	}
+
+	private Func<Form,bool> Message()
+	{
+		return On<FormMessageBox>(f => { Messages.Add(f.Controls["LabelText"].Text); Press(f,"PushOK"); });
+	}
+
+	private static Func<Form,bool> FileDialog(string path)
+	{
+		// Mono's OpenFileDialog: the path goes into its file name ComboBox, the one that can be
+		// typed in, then "Open"; no path presses "Cancel".
+		return f =>
+		{
+			Button open = (Button)Find(f,c => c is Button && c.Text == "Open");
+			if (open == null)
+			{
+				return false;
+			}
+			if (path == null)
+			{
+				((Button)Find(f,c => c is Button && c.Text == "Cancel")).PerformClick();
+				return true;
+			}
+			Find(f,c => c is ComboBox && c.Visible && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+			open.PerformClick();
+			return true;
+		};
+	}
+
+	private static Control Find(Control c, Predicate<Control> p)
+	{
+		foreach (Control k in c.Controls)
+		{
+			Control r = p(k) ? k : Find(k,p);
+			if (r != null)
+			{
+				return r;
+			}
+		}
+		return null;
+	}
+
+	private static Func<Form,bool> Cancel<T>() where T : Form
+	{
+		return On<T>(f => Press(f,"PushCancel"));
+	}
+
+	private static Func<Form,bool> OK<T>() where T : Form
+	{
+		return On<T>(f => Press(f,"PushOK"));
+	}
+
+	private void AssertRedBlue(int red_x, int blue_x, int width, int height)
+	{
+		Bitmap b = new Bitmap(Out);
+		Assert.Equal(new Size(width,height),b.Size);
+		Assert.Equal(Color.Red.ToArgb(),b.GetPixel(red_x,height/2).ToArgb());
+		Assert.Equal(Color.Blue.ToArgb(),b.GetPixel(blue_x,height/2).ToArgb());
+		b.Dispose();
+	}
+
+	//==========================================================================
+	// The progress window and the settings
+
+	[Fact]
+	public void SourceIsRememberedInTheSettingsFile()
+	{
+		File.Delete(new AssemblyInfo().RPath+"LibFormAcquire.Init");
+		Form owner = new Form();
+		owner.Show();
+		bool disabled = false;
+		Assert.True(Acquire(new FormAcquire(Out,Size.Empty),owner,
+			On<FormAcquireSource>(f => { disabled = !owner.Enabled; f.Source = 1; Press(f,"PushCancel"); })));
+		Assert.True(disabled);
+		Assert.True(owner.Enabled);
+
+		int s = -1;
+		Acquire(new FormAcquire(Out,Size.Empty),owner,
+			On<FormAcquireSource>(f => { s = f.Source; Press(f,"PushCancel"); }));
+		Assert.Equal(1,s);
+		owner.Dispose();
+	}
+
+	[Fact]
+	public void MissingResourceFileThrows()
+	{
+		FormAcquire a = new FormAcquire(Out,Size.Empty);
+		a.RName = Path.Combine(Dir,"LibFormAcquire.NETRes");
+		// Mono hands an exception in Load to Application.ThreadException, where .NET throws it
+		// from Show: this handler throws it on.
+		System.Threading.ThreadExceptionEventHandler h = (s,e) => { throw e.Exception; };
+		Application.ThreadException += h;
+		Exception x = Assert.Throws<Exception>(() => a.Acquire(null));
+		Application.ThreadException -= h;
+		Assert.Contains(a.RName,x.Message);
+	}
+
+	//==========================================================================
+	// Disk file
+
+	[Fact]
+	public void DiskFileIsCroppedAndSaved()
+	{
+		// 640x480 takes the centred 133x100 crop (x 83 to 216) of the 300x100 image, scaled.
+		Assert.False(Acquire(new FormAcquire(Out,new Size(640,480)),null,
+			Source(0),FileDialog(Image),OK<FormCrop>()));
+		AssertRedBlue(60,120,640,480);
+
+		// Without a size the crop keeps its own size: the whole image, as it opened.
+		Assert.False(Acquire(new FormAcquire(Out,Size.Empty),null,
+			Source(0),FileDialog(Image),Cancel<FormCrop>(),FileDialog(Image),OK<FormCrop>()));
+		AssertRedBlue(90,110,300,100);
+	}
+
+	[Fact]
+	public void FileThatIsNoImageShowsErrLoad()
+	{
+		Assert.True(Acquire(new FormAcquire(Out,Size.Empty),null,
+			Source(0),FileDialog(Text),Message(),FileDialog(null),Cancel<FormAcquireSource>()));
+		Assert.Equal(new[] { "The file could not be loaded as an image." },Messages);
+	}
+
+	//==========================================================================
+	// Scanner
+
+	[Fact]
+	public void ScannerImageIsCroppedAndSaved()
+	{
+		Environment.SetEnvironmentVariable("TWAIN_IMAGE",Image);
+		Assert.False(Acquire(new FormAcquire(Out,Size.Empty),null,
+			Source(1),OK<FormCrop>()));
+		AssertRedBlue(90,110,300,100);
+	}
+
+	[Fact]
+	public void ScannerFailureShowsErrScan()
+	{
+		Environment.SetEnvironmentVariable("TWAIN_IMAGE",Path.Combine(Dir,"none.png"));
+		Assert.True(Acquire(new FormAcquire(Out,Size.Empty),null,
+			Source(1),Message(),Cancel<FormAcquireSource>()));
+		Assert.StartsWith("The scanner failed to deliver an image. (",Messages[0]);
+		Assert.False(File.Exists(Out));
+	}
+
+	//==========================================================================
+	// Video camera
+
+	[Fact]
+	public void VideoFrameIsCroppedAndSaved()
+	{
+		Environment.SetEnvironmentVariable("VIDEO_IMAGE",Image);
+		Assert.False(Acquire(new FormAcquire(Out,Size.Empty),null,
+			Source(2),OK<FormCapture>(),Cancel<FormCrop>(),OK<FormCapture>(),OK<FormCrop>()));
+		AssertRedBlue(90,110,300,100);
+	}
+
+	[Fact]
+	public void NoVideoDeviceShowsErrNoDevice()
+	{
+		Assert.True(Acquire(new FormAcquire(Out,Size.Empty),null,
+			Source(2),Message(),Cancel<FormAcquireSource>()));
+		Assert.Equal(new[] { "No video capture device was found." },Messages);
+	}
+
+	//==========================================================================
+	// Language documents
+
+	[Fact]
+	public void EditedTextsAreImported()
+	{
+		XmlDocument d = new XmlDocument();
+		XmlElement e = (XmlElement)d.AppendChild(d.CreateElement("Lang"));
+		new FormAcquire(e);
+		((XmlElement)e.SelectSingleNode("//FormAcquireSource/RadioFile")).SetAttribute("Text","Datei");
+		((XmlElement)e.SelectSingleNode("//TableMess/ErrLoad")).SetAttribute("Text","Kein Bild");
+		((XmlElement)e.SelectSingleNode("//FormAcquireSource/PushOK")).RemoveAttribute("Text");
+
+		FormAcquire a = new FormAcquire(Out,Size.Empty);
+		LangManager.PullControl(e,a);
+		string radio = null;
+		string ok = null;
+		Assert.True(Acquire(a,null,
+			On<FormAcquireSource>(f => { radio = f.Controls["RadioFile"].Text; ok = f.Controls["PushOK"].Text; f.Source = 0; Press(f,"PushOK"); }),
+			FileDialog(Text),Message(),FileDialog(null),Cancel<FormAcquireSource>()));
+		Assert.Equal("Datei",radio);
+		Assert.Equal("OK",ok);
+		Assert.Equal(new[] { "Kein Bild" },Messages);
+	}
+	}
+}

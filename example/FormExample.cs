@@ -23,12 +23,12 @@ namespace Example
 		this.FSize = file_size;
 	}
 
-	// Arguments: OUTPUT.bmp [WIDTH HEIGHT]; no size means Size.Empty.
+	// OUTPUT.bmp [WIDTH HEIGHT]
 	[STAThread]
 	public static void Main(string[] args)
 	{
 		Size s = (args.Length == 3) ? new Size(int.Parse(args[1]),int.Parse(args[2])) : Size.Empty;
-		Application.Run(new FormExample(Path.GetFullPath(args[0]),s));
+		Application.Run(new FormExample(args[0],s));
 	}
 
 	//==========================================================================
@@ -36,7 +36,7 @@ namespace Example
 
 	private void PushAcquire_Click(object sender, EventArgs e)
 	{
-		// Acquire returns false once an image is saved, true when the user cancels.
+		// false once an image is saved
 		if (new FormAcquire(this.FName,this.FSize).Acquire(this) == false)
 		{
 			this.PictureImage.Image = new Bitmap(new MemoryStream(File.ReadAllBytes(this.FName)));

@@ -121,7 +121,7 @@ namespace Library
 		RectangleF v = View();
 		float s = v.Width/this.Bitmap.Width;
 		e.Graphics.DrawImage(this.Bitmap,v);
-		e.Graphics.DrawRectangle(Pens.Red,v.X+CRect.X*s,v.Y+CRect.Y*s,CRect.Width*s,CRect.Height*s);
+		e.Graphics.DrawRectangle(Pens.Yellow,v.X+CRect.X*s,v.Y+CRect.Y*s,CRect.Width*s,CRect.Height*s);
 	}
 
 	private void PanelImage_MouseDown(object sender, MouseEventArgs e)

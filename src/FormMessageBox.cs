@@ -62,7 +62,6 @@ namespace Library
 		this.PushOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 		this.PushOK.Name = "PushOK";
 		this.PushOK.Size = new System.Drawing.Size(75, 23);
-		this.PushOK.TabIndex = 0;
 		this.PushOK.Text = "OK";
 		this.PushOK.Visible = false;
 		// 
@@ -71,7 +70,6 @@ namespace Library
 		this.PushCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 		this.PushCancel.Name = "PushCancel";
 		this.PushCancel.Size = new System.Drawing.Size(75, 23);
-		this.PushCancel.TabIndex = 1;
 		this.PushCancel.Text = "Cancel";
 		this.PushCancel.Visible = false;
 		// 
@@ -80,7 +78,6 @@ namespace Library
 		this.PushAbort.DialogResult = System.Windows.Forms.DialogResult.Abort;
 		this.PushAbort.Name = "PushAbort";
 		this.PushAbort.Size = new System.Drawing.Size(75, 23);
-		this.PushAbort.TabIndex = 2;
 		this.PushAbort.Text = "Abort";
 		this.PushAbort.Visible = false;
 		// 
@@ -89,7 +86,6 @@ namespace Library
 		this.PushRetry.DialogResult = System.Windows.Forms.DialogResult.Retry;
 		this.PushRetry.Name = "PushRetry";
 		this.PushRetry.Size = new System.Drawing.Size(75, 23);
-		this.PushRetry.TabIndex = 3;
 		this.PushRetry.Text = "Retry";
 		this.PushRetry.Visible = false;
 		// 
@@ -98,7 +94,6 @@ namespace Library
 		this.PushIgnore.DialogResult = System.Windows.Forms.DialogResult.Ignore;
 		this.PushIgnore.Name = "PushIgnore";
 		this.PushIgnore.Size = new System.Drawing.Size(75, 23);
-		this.PushIgnore.TabIndex = 4;
 		this.PushIgnore.Text = "Ignore";
 		this.PushIgnore.Visible = false;
 		// 
@@ -107,7 +102,6 @@ namespace Library
 		this.PushYes.DialogResult = System.Windows.Forms.DialogResult.Yes;
 		this.PushYes.Name = "PushYes";
 		this.PushYes.Size = new System.Drawing.Size(75, 23);
-		this.PushYes.TabIndex = 5;
 		this.PushYes.Text = "Yes";
 		this.PushYes.Visible = false;
 		// 
@@ -116,7 +110,6 @@ namespace Library
 		this.PushNo.DialogResult = System.Windows.Forms.DialogResult.No;
 		this.PushNo.Name = "PushNo";
 		this.PushNo.Size = new System.Drawing.Size(75, 23);
-		this.PushNo.TabIndex = 6;
 		this.PushNo.Text = "No";
 		this.PushNo.Visible = false;
 		// 

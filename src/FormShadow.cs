@@ -30,7 +30,6 @@ namespace Library
 	{
 		// Behind f, a few pixels down and right.
 		this.Bounds = new Rectangle(f.Left+Offset,f.Top+Offset,f.Width,f.Height);
-		f.BringToFront();
 	}
 
 	public void FadeIn(Form f)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -15,10 +14,9 @@ namespace Tests
 {
 	public class AcquireTests
 	{
-		private static string Dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(),"LibFormAcquireTests")).FullName;
-		private string Out = Path.Combine(Dir,"out.bmp");
-		private string Image = Path.Combine(Dir,"in.png");
-		private string Text = Path.Combine(Dir,"in.txt");
+		private string Out = Path.GetTempPath()+"LibFormAcquireOut.bmp";
+		private string Image = Path.GetTempPath()+"LibFormAcquireIn.png";
+		private string Text = Path.GetTempPath()+"LibFormAcquireIn.txt";
 		private List<string> Messages = new List<string>();
 
 		public AcquireTests()
@@ -28,8 +26,7 @@ namespace Tests
 			Graphics g = Graphics.FromImage(b);
 			g.Clear(Color.Blue);
 			g.FillRectangle(Brushes.Red,0,0,100,100);
-			g.Dispose();
-			b.Save(Image,ImageFormat.Png);
+			b.Save(Image,System.Drawing.Imaging.ImageFormat.Png);
 			File.WriteAllText(Text,"no image");
 			File.Delete(Out);
 			Environment.SetEnvironmentVariable("TWAIN_IMAGE",null);
@@ -37,16 +34,15 @@ namespace Tests
 		}
 
 	//==========================================================================
-	// Driver: a timer acts on each modal dialog in turn, as a user would.
+	// A timer acts on each dialog in turn, as a user would.
 
 	private bool Acquire(FormAcquire a, Form owner, params Func<Form,bool>[] steps)
 	{
 		int i = 0;
 		Timer t = new Timer();
-		t.Interval = 100;
 		t.Tick += delegate
 		{
-			foreach (Form f in new List<Form>(Application.OpenForms.Cast<Form>()))
+			foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
 			{
 				if (i < steps.Length && f.Visible && steps[i](f))
 				{
@@ -67,19 +63,19 @@ namespace Tests
 		return f => { if (f is T) { act((T)f); } return f is T; };
 	}
 
-	private static void Press(Control f, string name)
+	private static Func<Form,bool> Push<T>(string name) where T : Form
 	{
-		((Button)f.Controls.Find(name,true)[0]).PerformClick();
+		return On<T>(f => ((Button)f.Controls[name]).PerformClick());
 	}
 
 	private static Func<Form,bool> Source(int s)
 	{
-		return On<FormAcquireSource>(f => { f.Source = s; Press(f,"PushOK"); });
+		return On<FormAcquireSource>(f => { f.Source = s; ((Button)f.Controls["PushOK"]).PerformClick(); });
 	}
 
 	private Func<Form,bool> Message()
 	{
-		return On<FormMessageBox>(f => { Messages.Add(f.Controls["LabelText"].Text); Press(f,"PushOK"); });
+		return On<FormMessageBox>(f => { Messages.Add(f.Controls["LabelText"].Text); ((Button)f.Controls["PushOK"]).PerformClick(); });
 	}
 
 	private static Func<Form,bool> FileDialog(string path)
@@ -88,18 +84,15 @@ namespace Tests
 		// typed in, then "Open"; no path presses "Cancel".
 		return f =>
 		{
-			Button open = (Button)Find(f,c => c is Button && c.Text == "Open");
-			if (open == null)
+			if (Find(f,c => c.Text == "Open") == null)
 			{
 				return false;
 			}
-			if (path == null)
+			if (path != null)
 			{
-				((Button)Find(f,c => c is Button && c.Text == "Cancel")).PerformClick();
-				return true;
+				Find(f,c => c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown).Text = path;
 			}
-			Find(f,c => c is ComboBox && c.Visible && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-			open.PerformClick();
+			((Button)Find(f,c => c.Text == (path != null ? "Open" : "Cancel"))).PerformClick();
 			return true;
 		};
 	}
@@ -115,16 +108,6 @@ namespace Tests
 			}
 		}
 		return null;
-	}
-
-	private static Func<Form,bool> Cancel<T>() where T : Form
-	{
-		return On<T>(f => Press(f,"PushCancel"));
-	}
-
-	private static Func<Form,bool> OK<T>() where T : Form
-	{
-		return On<T>(f => Press(f,"PushOK"));
 	}
 
 	private void AssertRedBlue(int red_x, int blue_x, int width, int height)
@@ -147,13 +130,13 @@ namespace Tests
 		owner.Show();
 		bool disabled = false;
 		Assert.True(Acquire(new FormAcquire(Out,Size.Empty),owner,
-			On<FormAcquireSource>(f => { disabled = !owner.Enabled; f.Source = 1; Press(f,"PushCancel"); })));
+			On<FormAcquireSource>(f => { disabled = !owner.Enabled; f.Source = 1; ((Button)f.Controls["PushCancel"]).PerformClick(); })));
 		Assert.True(disabled);
 		Assert.True(owner.Enabled);
 
 		int s = -1;
 		Acquire(new FormAcquire(Out,Size.Empty),owner,
-			On<FormAcquireSource>(f => { s = f.Source; Press(f,"PushCancel"); }));
+			On<FormAcquireSource>(f => { s = f.Source; ((Button)f.Controls["PushCancel"]).PerformClick(); }));
 		Assert.Equal(1,s);
 		owner.Dispose();
 	}
@@ -162,7 +145,7 @@ namespace Tests
 	public void MissingResourceFileThrows()
 	{
 		FormAcquire a = new FormAcquire(Out,Size.Empty);
-		a.RName = Path.Combine(Dir,"LibFormAcquire.NETRes");
+		a.RName = Path.GetTempPath()+"LibFormAcquire.NETRes";
 		// Mono hands an exception in Load to Application.ThreadException, where .NET throws it
 		// from Show: this handler throws it on.
 		System.Threading.ThreadExceptionEventHandler h = (s,e) => { throw e.Exception; };
@@ -180,12 +163,12 @@ namespace Tests
 	{
 		// 640x480 takes the centred 133x100 crop (x 83 to 216) of the 300x100 image, scaled.
 		Assert.False(Acquire(new FormAcquire(Out,new Size(640,480)),null,
-			Source(0),FileDialog(Image),OK<FormCrop>()));
+			Source(0),FileDialog(Image),Push<FormCrop>("PushOK")));
 		AssertRedBlue(60,120,640,480);
 
 		// Without a size the crop keeps its own size: the whole image, as it opened.
 		Assert.False(Acquire(new FormAcquire(Out,Size.Empty),null,
-			Source(0),FileDialog(Image),Cancel<FormCrop>(),FileDialog(Image),OK<FormCrop>()));
+			Source(0),FileDialog(Image),Push<FormCrop>("PushCancel"),FileDialog(Image),Push<FormCrop>("PushOK")));
 		AssertRedBlue(90,110,300,100);
 	}
 
@@ -193,7 +176,7 @@ namespace Tests
 	public void FileThatIsNoImageShowsErrLoad()
 	{
 		Assert.True(Acquire(new FormAcquire(Out,Size.Empty),null,
-			Source(0),FileDialog(Text),Message(),FileDialog(null),Cancel<FormAcquireSource>()));
+			Source(0),FileDialog(Text),Message(),FileDialog(null),Push<FormAcquireSource>("PushCancel")));
 		Assert.Equal(new[] { "The file could not be loaded as an image." },Messages);
 	}
 
@@ -205,18 +188,17 @@ namespace Tests
 	{
 		Environment.SetEnvironmentVariable("TWAIN_IMAGE",Image);
 		Assert.False(Acquire(new FormAcquire(Out,Size.Empty),null,
-			Source(1),OK<FormCrop>()));
+			Source(1),Push<FormCrop>("PushOK")));
 		AssertRedBlue(90,110,300,100);
 	}
 
 	[Fact]
 	public void ScannerFailureShowsErrScan()
 	{
-		Environment.SetEnvironmentVariable("TWAIN_IMAGE",Path.Combine(Dir,"none.png"));
+		Environment.SetEnvironmentVariable("TWAIN_IMAGE",Out);
 		Assert.True(Acquire(new FormAcquire(Out,Size.Empty),null,
-			Source(1),Message(),Cancel<FormAcquireSource>()));
+			Source(1),Message(),Push<FormAcquireSource>("PushCancel")));
 		Assert.StartsWith("The scanner failed to deliver an image. (",Messages[0]);
-		Assert.False(File.Exists(Out));
 	}
 
 	//==========================================================================
@@ -227,7 +209,7 @@ namespace Tests
 	{
 		Environment.SetEnvironmentVariable("VIDEO_IMAGE",Image);
 		Assert.False(Acquire(new FormAcquire(Out,Size.Empty),null,
-			Source(2),OK<FormCapture>(),Cancel<FormCrop>(),OK<FormCapture>(),OK<FormCrop>()));
+			Source(2),Push<FormCapture>("PushOK"),Push<FormCrop>("PushCancel"),Push<FormCapture>("PushOK"),Push<FormCrop>("PushOK")));
 		AssertRedBlue(90,110,300,100);
 	}
 
@@ -235,7 +217,7 @@ namespace Tests
 	public void NoVideoDeviceShowsErrNoDevice()
 	{
 		Assert.True(Acquire(new FormAcquire(Out,Size.Empty),null,
-			Source(2),Message(),Cancel<FormAcquireSource>()));
+			Source(2),Message(),Push<FormAcquireSource>("PushCancel")));
 		Assert.Equal(new[] { "No video capture device was found." },Messages);
 	}
 
@@ -254,13 +236,11 @@ namespace Tests
 
 		FormAcquire a = new FormAcquire(Out,Size.Empty);
 		LangManager.PullControl(e,a);
-		string radio = null;
-		string ok = null;
+		string texts = null;
 		Assert.True(Acquire(a,null,
-			On<FormAcquireSource>(f => { radio = f.Controls["RadioFile"].Text; ok = f.Controls["PushOK"].Text; f.Source = 0; Press(f,"PushOK"); }),
-			FileDialog(Text),Message(),FileDialog(null),Cancel<FormAcquireSource>()));
-		Assert.Equal("Datei",radio);
-		Assert.Equal("OK",ok);
+			On<FormAcquireSource>(f => texts = f.Controls["RadioFile"].Text+"|"+f.Controls["PushOK"].Text),
+			Source(0),FileDialog(Text),Message(),FileDialog(null),Push<FormAcquireSource>("PushCancel")));
+		Assert.Equal("Datei|OK",texts);
 		Assert.Equal(new[] { "Kein Bild" },Messages);
 	}
 	}

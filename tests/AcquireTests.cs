@@ -39,16 +39,25 @@ namespace Tests
 	private bool Acquire(FormAcquire a, Form owner, params Func<Form,bool>[] steps)
 	{
 		int i = 0;
+		int idle = 0;
 		Timer t = new Timer();
 		t.Tick += delegate
 		{
-			foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+			List<Form> forms = Application.OpenForms.Cast<Form>().ToList();
+			foreach (Form f in forms)
 			{
 				if (i < steps.Length && f.Visible && steps[i](f))
 				{
 					i++;
-					break;
+					idle = 0;
+					return;
 				}
+			}
+			// Dialogs that no step takes for three seconds are cancelled: a broken job fails the
+			// test instead of hanging it.
+			if (++idle > 30)
+			{
+				forms.Where(f => f.Modal).ToList().ForEach(f => f.DialogResult = DialogResult.Cancel);
 			}
 		};
 		t.Start();

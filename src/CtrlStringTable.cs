@@ -4,6 +4,6 @@ namespace Library
 {
 	public class CtrlStringTable : Control
 	{
-		public StringTable Table;
+		public StringTable Table { get; set; }
 	}
 }

@@ -7,13 +7,13 @@ namespace Library
 	{
 		internal Label       LabelText;
 		internal PictureBox  PictureIcon;
-		internal Button       PushOK;
-		internal Button       PushCancel;
-		internal Button       PushAbort;
-		internal Button       PushRetry;
-		internal Button       PushIgnore;
-		internal Button       PushYes;
-		internal Button       PushNo;
+		internal Button      PushOK;
+		internal Button      PushCancel;
+		internal Button      PushAbort;
+		internal Button      PushRetry;
+		internal Button      PushIgnore;
+		internal Button      PushYes;
+		internal Button      PushNo;
 
 	//==========================================================================
 	// Constructor

@@ -159,8 +159,9 @@ namespace Tests
 		// from Show: this handler throws it on.
 		System.Threading.ThreadExceptionEventHandler h = (s,e) => { throw e.Exception; };
 		Application.ThreadException += h;
-		Exception x = Assert.Throws<Exception>(() => a.Acquire(null));
+		Exception x = Record.Exception(() => a.Acquire(null));
 		Application.ThreadException -= h;
+		Assert.IsType<Exception>(x);
 		Assert.Contains(a.RName,x.Message);
 	}
 

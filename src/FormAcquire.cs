@@ -446,6 +446,7 @@ namespace Library
 			// Display the window for step 2
 			ret_bool = DoStep_2(badf.Source);
 		} while(ret_bool == true);
+		badf.Dispose();
 
 		return ret_bool;
 	}
@@ -477,6 +478,7 @@ namespace Library
 				// Display the window for step 3
 				ret_bool = DoStep_3(ofd.FileName);
 			} while(ret_bool == true);
+			ofd.Dispose();
 			break;
 		case 1: // Scanner
 			do
@@ -555,6 +557,7 @@ namespace Library
 					ret_bool = DoStep_3(tmpf);
 				} while(ret_bool == true);
 			}
+			c.Dispose();
 
 			// Remove temporary input file
 			System.IO.File.Delete(tmpf);
@@ -623,6 +626,8 @@ namespace Library
 					Graphics g = Graphics.FromImage(bmp);
 					g.DrawImage(bcif.Bitmap,new Rectangle(0,0,FSize.Width,FSize.Height),r_src,GraphicsUnit.Pixel);
 					Picture.SafeSave(bmp,FName,ImageFormat.Bmp);
+					g.Dispose();
+					bmp.Dispose();
 				}
 				else
 				{
@@ -635,6 +640,7 @@ namespace Library
 		}
 		// Runs on every path, including a failed load and a cancelled crop.
 		bcif.ImageDump();
+		bcif.Dispose();
 
 		return ret_bool;
 	}

@@ -40,6 +40,7 @@ namespace Tests
 	{
 		int i = 0;
 		int idle = 0;
+		List<Form> taken = new List<Form>();
 		Timer t = new Timer();
 		t.Tick += delegate
 		{
@@ -48,6 +49,7 @@ namespace Tests
 			{
 				if (i < steps.Length && f.Visible && steps[i](f))
 				{
+					taken.Add(f);
 					i++;
 					idle = 0;
 					return;
@@ -64,6 +66,8 @@ namespace Tests
 		bool r = a.Acquire(owner);
 		t.Dispose();
 		Assert.Equal(steps.Length,i);
+		// Every dialog of the library is disposed once Acquire returns.
+		Assert.All(taken.Where(f => f.GetType().Assembly == typeof(FormAcquire).Assembly),f => Assert.True(f.IsDisposed));
 		return r;
 	}
 

@@ -426,9 +426,9 @@ namespace Library
 		bool ret_bool = true;
 
 		// Display the image source window
-		FormAcquireSource badf = new FormAcquireSource();
-		LangManager.PullControl(LangDocument.Document.DocumentElement, badf);
-		badf.Init.Parent = Init;
+		FormAcquireSource dlg_src = new FormAcquireSource();
+		LangManager.PullControl(LangDocument.Document.DocumentElement, dlg_src);
+		dlg_src.Init.Parent = Init;
 		// ret_bool true means the user backed out of a later step, so the source dialog is shown
 		// again; false means an image was saved and ends every loop. Cancelling here leaves it
 		// true, so Acquire returns true on cancel and false after a save.
@@ -438,15 +438,15 @@ namespace Library
 			SetStep(1);
 
 			// Display a dialog to select an image source
-			if (badf.ShowDialog(Form.ActiveForm) != DialogResult.OK)
+			if (dlg_src.ShowDialog(Form.ActiveForm) != DialogResult.OK)
 			{
 				break;
 			}
 
 			// Display the window for step 2
-			ret_bool = DoStep_2(badf.Source);
+			ret_bool = DoStep_2(dlg_src.Source);
 		} while(ret_bool == true);
-		badf.Dispose();
+		dlg_src.Dispose();
 
 		return ret_bool;
 	}
@@ -568,29 +568,29 @@ namespace Library
 		return ret_bool;
 	}
 
-	private bool DoStep_3(string t)
+	private bool DoStep_3(string in_file)
 	{
 		// Assume success
 		bool ret_bool = true;
 
 		// Display the image crop window
-		FormCrop bcif = new FormCrop();
-		LangManager.PullControl(LangDocument.Document.DocumentElement, bcif);
-		bcif.Init.Parent = Init;
+		FormCrop dlg_crop = new FormCrop();
+		LangManager.PullControl(LangDocument.Document.DocumentElement, dlg_crop);
+		dlg_crop.Init.Parent = Init;
 
 		// If output file forces specific aspect ratio/size, then select size from input
 		if (FSize.IsEmpty == false)
 		{
 			// A non-empty output size fixes the crop aspect ratio, e.g. 640x480 gives 640/480 =
 			// 1.333.
-			bcif.Ratio = (float)(FSize.Width)/(float)(FSize.Height);
+			dlg_crop.Ratio = (float)(FSize.Width)/(float)(FSize.Height);
 		}
 
 		// Load the input file
 		bool ok_load = false;
 		try
 		{
-			bcif.ImageLoad(t);
+			dlg_crop.ImageLoad(in_file);
 			ok_load = true;
 		}
 		catch
@@ -611,7 +611,7 @@ namespace Library
 				SetStep(3);
 
 				// Display a dialog to crop the image
-				if (bcif.ShowDialog(Form.ActiveForm) != DialogResult.OK)
+				if (dlg_crop.ShowDialog(Form.ActiveForm) != DialogResult.OK)
 				{
 					// Cancelling the crop returns true, which reopens the step 2 dialog for the
 					// same source.
@@ -621,17 +621,17 @@ namespace Library
 				{
 					// The crop rectangle is scaled to exactly FSize, e.g. a 1000x750 crop is drawn
 					// into 640x480. Without a fixed size the crop is saved at its own size.
-					Rectangle r_src = bcif.CRect;
+					Rectangle r_src = dlg_crop.CRect;
 					Bitmap bmp = new Bitmap(FSize.Width,FSize.Height);
 					Graphics g = Graphics.FromImage(bmp);
-					g.DrawImage(bcif.Bitmap,new Rectangle(0,0,FSize.Width,FSize.Height),r_src,GraphicsUnit.Pixel);
+					g.DrawImage(dlg_crop.Bitmap,new Rectangle(0,0,FSize.Width,FSize.Height),r_src,GraphicsUnit.Pixel);
 					Picture.SafeSave(bmp,FName,ImageFormat.Bmp);
 					g.Dispose();
 					bmp.Dispose();
 				}
 				else
 				{
-					bcif.ImageSave(FName,ImageFormat.Bmp);
+					dlg_crop.ImageSave(FName,ImageFormat.Bmp);
 				}
 
 				// Success!
@@ -639,8 +639,8 @@ namespace Library
 			} while(ret_bool == true);
 		}
 		// Runs on every path, including a failed load and a cancelled crop.
-		bcif.ImageDump();
-		bcif.Dispose();
+		dlg_crop.ImageDump();
+		dlg_crop.Dispose();
 
 		return ret_bool;
 	}
@@ -736,15 +736,15 @@ namespace Library
 	private void FormAcquire_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 	{
 		// Define local image to draw into
-		int a = this.ClientSize.Width;
-		int b = this.ClientSize.Height;
-		Bitmap lb = new Bitmap(a,b);
+		int w = this.ClientSize.Width;
+		int h = this.ClientSize.Height;
+		Bitmap lb = new Bitmap(w,h);
 		Graphics lg = Graphics.FromImage(lb);
 
 		// Draw form background
-		Brush b1 = new SolidBrush(Color.FromArgb(96,96,96));
-		lg.FillRectangle(b1,0,0,a,b);
-		b1.Dispose();
+		Brush bb = new SolidBrush(Color.FromArgb(96,96,96));
+		lg.FillRectangle(bb,0,0,w,h);
+		bb.Dispose();
 
 		// Define drawing attributes
 		lg.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
@@ -752,7 +752,7 @@ namespace Library
 		lg.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
 
 		// Draw form border
-		Effects.Make3dEdge(lg,new Rectangle(0,0,a,b));
+		Effects.Make3dEdge(lg,new Rectangle(0,0,w,h));
 
 		// Select brushes
 		Brush bt = new SolidBrush(Color.FromArgb(240,240,240));
@@ -763,7 +763,7 @@ namespace Library
 		string txt = TableMess.Table["DrawHeading"];
 		Size si = lg.MeasureString(txt,this.f_head).ToSize();
 		// Centres the heading, e.g. (296 - 180) / 2 = 58 for a 180-pixel-wide string.
-		int x = (a-si.Width)/2;
+		int x = (w-si.Width)/2;
 		int y = 4;
 		int z = 2;
 		// The semi-transparent shadow is drawn 2 pixels down and right first, then the text is
@@ -792,7 +792,7 @@ namespace Library
 		bs.Dispose();
 
 		// Shade form background
-		Effects.Make3dFace(lg,new Rectangle(0,0,a,b));
+		Effects.Make3dFace(lg,new Rectangle(0,0,w,h));
 
 		// Draw the saved image
 		lg.Dispose();

@@ -63,8 +63,7 @@ namespace Library
 		}
 		set 
 		{
-			int v = value;
-			switch (v)
+			switch (value)
 			{
 			// -1 clears all three buttons. Any value other than -1 to 2 throws.
 			case -1: 
@@ -531,8 +530,7 @@ namespace Library
 			c.Init.Parent = Init;
 			// With no capture device, the message is shown and true is returned, which goes back
 			// to step 1. The temp file is still deleted below.
-			int d = c.Video.ListDevice.Count;
-			if (d == 0)
+			if (c.Video.ListDevice.Count == 0)
 			{
 				string heading = TableMess.Table["ErrHeading"];
 				string txt_err = TableMess.Table["ErrNoDevice"];
@@ -583,7 +581,7 @@ namespace Library
 		{
 			// A non-empty output size fixes the crop aspect ratio, e.g. 640x480 gives 640/480 =
 			// 1.333.
-			dlg_crop.Ratio = (float)(FSize.Width)/(float)(FSize.Height);
+			dlg_crop.Ratio = (float)FSize.Width/FSize.Height;
 		}
 
 		// Load the input file
@@ -621,10 +619,9 @@ namespace Library
 				{
 					// The crop rectangle is scaled to exactly FSize, e.g. a 1000x750 crop is drawn
 					// into 640x480. Without a fixed size the crop is saved at its own size.
-					Rectangle r_src = dlg_crop.CRect;
 					Bitmap bmp = new Bitmap(FSize.Width,FSize.Height);
 					Graphics g = Graphics.FromImage(bmp);
-					g.DrawImage(dlg_crop.Bitmap,new Rectangle(0,0,FSize.Width,FSize.Height),r_src,GraphicsUnit.Pixel);
+					g.DrawImage(dlg_crop.Bitmap,new Rectangle(0,0,FSize.Width,FSize.Height),dlg_crop.CRect,GraphicsUnit.Pixel);
 					Picture.SafeSave(bmp,FName,ImageFormat.Bmp);
 					g.Dispose();
 					bmp.Dispose();

@@ -14,9 +14,9 @@ namespace Tests
 {
 	public class AcquireTests
 	{
-		private string Out = Path.GetTempPath()+"LibFormAcquireOut.bmp";
-		private string Image = Path.GetTempPath()+"LibFormAcquireIn.png";
-		private string Text = Path.GetTempPath()+"LibFormAcquireIn.txt";
+		private string OutFile = Path.GetTempPath()+"LibFormAcquireOut.bmp";
+		private string ImageFile = Path.GetTempPath()+"LibFormAcquireIn.png";
+		private string TextFile = Path.GetTempPath()+"LibFormAcquireIn.txt";
 		private List<string> Messages = new List<string>();
 
 		public AcquireTests()
@@ -26,9 +26,9 @@ namespace Tests
 			Graphics g = Graphics.FromImage(b);
 			g.Clear(Color.Blue);
 			g.FillRectangle(Brushes.Red,0,0,100,100);
-			b.Save(Image,System.Drawing.Imaging.ImageFormat.Png);
-			File.WriteAllText(Text,"no image");
-			File.Delete(Out);
+			b.Save(ImageFile,System.Drawing.Imaging.ImageFormat.Png);
+			File.WriteAllText(TextFile,"no image");
+			File.Delete(OutFile);
 			Environment.SetEnvironmentVariable("TWAIN_IMAGE",null);
 			Environment.SetEnvironmentVariable("VIDEO_IMAGE",null);
 		}
@@ -125,7 +125,7 @@ namespace Tests
 
 	private void AssertRedBlue(int red_x, int blue_x, int width, int height)
 	{
-		Bitmap b = new Bitmap(Out);
+		Bitmap b = new Bitmap(OutFile);
 		Assert.Equal(new Size(width,height),b.Size);
 		Assert.Equal(Color.Red.ToArgb(),b.GetPixel(red_x,height/2).ToArgb());
 		Assert.Equal(Color.Blue.ToArgb(),b.GetPixel(blue_x,height/2).ToArgb());
@@ -142,13 +142,13 @@ namespace Tests
 		Form owner = new Form();
 		owner.Show();
 		bool disabled = false;
-		Assert.True(Acquire(new FormAcquire(Out,Size.Empty),owner,
+		Assert.True(Acquire(new FormAcquire(OutFile,Size.Empty),owner,
 			On<FormAcquireSource>(f => { disabled = !owner.Enabled; f.Source = 1; ((Button)f.Controls["PushCancel"]).PerformClick(); })));
 		Assert.True(disabled);
 		Assert.True(owner.Enabled);
 
 		int s = -1;
-		Acquire(new FormAcquire(Out,Size.Empty),owner,
+		Acquire(new FormAcquire(OutFile,Size.Empty),owner,
 			On<FormAcquireSource>(f => { s = f.Source; ((Button)f.Controls["PushCancel"]).PerformClick(); }));
 		Assert.Equal(1,s);
 		owner.Dispose();
@@ -157,7 +157,7 @@ namespace Tests
 	[Fact]
 	public void MissingResourceFileThrows()
 	{
-		FormAcquire a = new FormAcquire(Out,Size.Empty);
+		FormAcquire a = new FormAcquire(OutFile,Size.Empty);
 		a.RName = Path.GetTempPath()+"LibFormAcquire.NETRes";
 		// Mono hands an exception in Load to Application.ThreadException, where .NET throws it
 		// from Show: this handler throws it on.
@@ -176,21 +176,21 @@ namespace Tests
 	public void DiskFileIsCroppedAndSaved()
 	{
 		// 640x480 takes the centred 133x100 crop (x 83 to 216) of the 300x100 image, scaled.
-		Assert.False(Acquire(new FormAcquire(Out,new Size(640,480)),null,
-			Source(0),FileDialog(Image),Push<FormCrop>("PushOK")));
+		Assert.False(Acquire(new FormAcquire(OutFile,new Size(640,480)),null,
+			Source(0),FileDialog(ImageFile),Push<FormCrop>("PushOK")));
 		AssertRedBlue(60,120,640,480);
 
 		// Without a size the crop keeps its own size: the whole image, as it opened.
-		Assert.False(Acquire(new FormAcquire(Out,Size.Empty),null,
-			Source(0),FileDialog(Image),Push<FormCrop>("PushCancel"),FileDialog(Image),Push<FormCrop>("PushOK")));
+		Assert.False(Acquire(new FormAcquire(OutFile,Size.Empty),null,
+			Source(0),FileDialog(ImageFile),Push<FormCrop>("PushCancel"),FileDialog(ImageFile),Push<FormCrop>("PushOK")));
 		AssertRedBlue(90,110,300,100);
 	}
 
 	[Fact]
 	public void FileThatIsNoImageShowsErrLoad()
 	{
-		Assert.True(Acquire(new FormAcquire(Out,Size.Empty),null,
-			Source(0),FileDialog(Text),Message(),FileDialog(null),Push<FormAcquireSource>("PushCancel")));
+		Assert.True(Acquire(new FormAcquire(OutFile,Size.Empty),null,
+			Source(0),FileDialog(TextFile),Message(),FileDialog(null),Push<FormAcquireSource>("PushCancel")));
 		Assert.Equal(new[] { "The file could not be loaded as an image." },Messages);
 	}
 
@@ -200,8 +200,8 @@ namespace Tests
 	[Fact]
 	public void ScannerImageIsCroppedAndSaved()
 	{
-		Environment.SetEnvironmentVariable("TWAIN_IMAGE",Image);
-		Assert.False(Acquire(new FormAcquire(Out,Size.Empty),null,
+		Environment.SetEnvironmentVariable("TWAIN_IMAGE",ImageFile);
+		Assert.False(Acquire(new FormAcquire(OutFile,Size.Empty),null,
 			Source(1),Push<FormCrop>("PushOK")));
 		AssertRedBlue(90,110,300,100);
 	}
@@ -209,8 +209,8 @@ namespace Tests
 	[Fact]
 	public void ScannerFailureShowsErrScan()
 	{
-		Environment.SetEnvironmentVariable("TWAIN_IMAGE",Out);
-		Assert.True(Acquire(new FormAcquire(Out,Size.Empty),null,
+		Environment.SetEnvironmentVariable("TWAIN_IMAGE",OutFile);
+		Assert.True(Acquire(new FormAcquire(OutFile,Size.Empty),null,
 			Source(1),Message(),Push<FormAcquireSource>("PushCancel")));
 		Assert.StartsWith("The scanner failed to deliver an image. (",Messages[0]);
 	}
@@ -221,8 +221,8 @@ namespace Tests
 	[Fact]
 	public void VideoFrameIsCroppedAndSaved()
 	{
-		Environment.SetEnvironmentVariable("VIDEO_IMAGE",Image);
-		Assert.False(Acquire(new FormAcquire(Out,Size.Empty),null,
+		Environment.SetEnvironmentVariable("VIDEO_IMAGE",ImageFile);
+		Assert.False(Acquire(new FormAcquire(OutFile,Size.Empty),null,
 			Source(2),Push<FormCapture>("PushOK"),Push<FormCrop>("PushCancel"),Push<FormCapture>("PushOK"),Push<FormCrop>("PushOK")));
 		AssertRedBlue(90,110,300,100);
 	}
@@ -230,7 +230,7 @@ namespace Tests
 	[Fact]
 	public void NoVideoDeviceShowsErrNoDevice()
 	{
-		Assert.True(Acquire(new FormAcquire(Out,Size.Empty),null,
+		Assert.True(Acquire(new FormAcquire(OutFile,Size.Empty),null,
 			Source(2),Message(),Push<FormAcquireSource>("PushCancel")));
 		Assert.Equal(new[] { "No video capture device was found." },Messages);
 	}
@@ -248,12 +248,12 @@ namespace Tests
 		((XmlElement)e.SelectSingleNode("//TableMess/ErrLoad")).SetAttribute("Text","Kein Bild");
 		((XmlElement)e.SelectSingleNode("//FormAcquireSource/PushOK")).RemoveAttribute("Text");
 
-		FormAcquire a = new FormAcquire(Out,Size.Empty);
+		FormAcquire a = new FormAcquire(OutFile,Size.Empty);
 		LangManager.PullControl(e,a);
 		string texts = null;
 		Assert.True(Acquire(a,null,
 			On<FormAcquireSource>(f => texts = f.Controls["RadioFile"].Text+"|"+f.Controls["PushOK"].Text),
-			Source(0),FileDialog(Text),Message(),FileDialog(null),Push<FormAcquireSource>("PushCancel")));
+			Source(0),FileDialog(TextFile),Message(),FileDialog(null),Push<FormAcquireSource>("PushCancel")));
 		Assert.Equal("Datei|OK",texts);
 		Assert.Equal(new[] { "Kein Bild" },Messages);
 	}

@@ -89,7 +89,7 @@ namespace Library
 	//==========================================================================
 	// Event handlers
 
-	private void FormSource_Load
+	private void FormAcquireSource_Load
 		(
 		object sender, 
 		System.EventArgs e
@@ -112,7 +112,7 @@ namespace Library
 		this.Source = s;
 	}
 
-	private void FormSource_FormClosing(
+	private void FormAcquireSource_FormClosing(
 		object sender, 
 		System.Windows.Forms.FormClosingEventArgs e
 		)
@@ -223,8 +223,8 @@ namespace Library
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Text = "Image Source";
-            this.Load += new System.EventHandler(this.FormSource_Load);
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FormSource_FormClosing);
+            this.Load += new System.EventHandler(this.FormAcquireSource_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FormAcquireSource_FormClosing);
             this.ResumeLayout(false);
 
 	}

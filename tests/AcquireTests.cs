@@ -38,7 +38,6 @@ namespace Tests
 
 	private bool Acquire(FormAcquire a, Form owner, params Func<Form,bool>[] steps)
 	{
-		int i = 0;
 		int idle = 0;
 		List<Form> taken = new List<Form>();
 		Timer t = new Timer();
@@ -47,10 +46,9 @@ namespace Tests
 			List<Form> forms = Application.OpenForms.Cast<Form>().ToList();
 			foreach (Form f in forms)
 			{
-				if (i < steps.Length && f.Visible && steps[i](f))
+				if (taken.Count < steps.Length && f.Visible && steps[taken.Count](f))
 				{
 					taken.Add(f);
-					i++;
 					idle = 0;
 					return;
 				}
@@ -65,7 +63,7 @@ namespace Tests
 		t.Start();
 		bool r = a.Acquire(owner);
 		t.Dispose();
-		Assert.Equal(steps.Length,i);
+		Assert.Equal(steps.Length,taken.Count);
 		// Every dialog of the library is disposed once Acquire returns.
 		Assert.All(taken.Where(f => f.GetType().Assembly == typeof(FormAcquire).Assembly),f => Assert.True(f.IsDisposed));
 		return r;
